@@ -1,0 +1,11 @@
+namespace Thunderbird
+{
+    public enum SavingTypes
+    {
+        Thunderbird,
+        ThunderBirdContacts,
+        AppleContacts,
+        VCard,
+        ICloud
+    }
+}

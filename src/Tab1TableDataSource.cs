@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using AppKit;
+
+namespace MacMBoxExport
+{
+    public class Tab1TableDataSource : NSTableViewDataSource
+    {
+        public List<Tab1Table> Tab1TableList = new List<Tab1Table>();
+
+        public override nint GetRowCount(NSTableView tableView)
+        {
+            return Tab1TableList.Count;
+        }
+    }
+}
