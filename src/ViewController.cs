@@ -88,22 +88,6 @@ namespace MacMBoxExport
         {
         }
 
-        public override void AwakeFromNib()
-        {
-            base.AwakeFromNib();
-            try
-            {
-                Tab2DataSourceObj = new Tab2TableDataSource(nodeTree);
-                Tab2Table.DataSource = Tab2DataSourceObj;
-                Tab2Table.Delegate = new Tab2TableDelegate(Tab2DataSourceObj);
-            }
-            catch (Exception ex)
-            {
-                string strErr = string.Format("{0} exception caught", ex);
-                Log.WriteErrorLog(" " + strErr + " in VC.AwakeFromNib func");
-            }
-        }
-
         public string GetMD5Hash(byte[] byteInput)
         {
             try
@@ -363,6 +347,9 @@ namespace MacMBoxExport
                 nodeTree = new Node("Root", "Root", 101, 0, 0, 0);
                 nodeTree.Parent = null;
                 nodeTree.State = 2;
+                Tab2DataSourceObj = new Tab2TableDataSource(nodeTree);
+                Tab2Table.DataSource = Tab2DataSourceObj;
+                Tab2Table.Delegate = new Tab2TableDelegate(Tab2DataSourceObj);
                 base.ViewDidLoad();
             }
             catch (Exception ex)
