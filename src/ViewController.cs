@@ -1406,7 +1406,7 @@ namespace MacMBoxExport
                     }
                     if (returnValue == 1000)
                     {
-                        System.Diagnostics.Process.Start(Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/TalsaTix/OLMToVcardConverter/SavingLog.txt");
+                        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/TalsaTix/OLMToVcardConverter/SavingLog.txt") { UseShellExecute = true });
                     }
                 }
 
@@ -1435,13 +1435,13 @@ namespace MacMBoxExport
                     }
                     if (returnValue == 1000)
                     {
-                        System.Diagnostics.Process.Start(Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/TalsaTix/OLMToVcardConverter/SavingLog.txt");
+                        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/TalsaTix/OLMToVcardConverter/SavingLog.txt") { UseShellExecute = true });
                     }
                 }
 
                 if (iExportType != (int)SavingTypes.Thunderbird)
                 {
-                    System.Diagnostics.Process.Start(strDestFilePathForDisplay);
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(strDestFilePathForDisplay) { UseShellExecute = true });
                 }
             }
             catch (Exception ex)
@@ -1484,11 +1484,11 @@ namespace MacMBoxExport
                 }
                 if (returnValue == 1000)
                 {
-                    System.Diagnostics.Process.Start(Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/TalsaTix/OLMToVcardConverter/SavingLog.txt");
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/TalsaTix/OLMToVcardConverter/SavingLog.txt") { UseShellExecute = true });
                 }
                 if (iExportType != (int)SavingTypes.Thunderbird)
                 {
-                    System.Diagnostics.Process.Start(strDestFilePathForDisplay);
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(strDestFilePathForDisplay) { UseShellExecute = true });
                     System.Diagnostics.Process.Start("open", strDestFilePathTab3);
                 }
             }
@@ -3997,7 +3997,7 @@ namespace MacMBoxExport
         {
             try
             {
-                System.Diagnostics.Process.Start(Constants.BUYURL);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Constants.BUYURL) { UseShellExecute = true });
             }
             catch (Exception ex)
             {
@@ -4012,7 +4012,7 @@ namespace MacMBoxExport
 
             try
             {
-                System.Diagnostics.Process.Start(Constants.HELPURL);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Constants.HELPURL) { UseShellExecute = true });
             }
             catch (Exception ex)
             {
@@ -4280,7 +4280,7 @@ namespace MacMBoxExport
                 }
                 else if (StopButton.Title == "Show Report")
                 {
-                    System.Diagnostics.Process.Start(Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/TalsaTix/OLMToVcardConverter/SavingLog.txt");
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "/TalsaTix/OLMToVcardConverter/SavingLog.txt") { UseShellExecute = true });
                 }
 
             }
@@ -4296,7 +4296,7 @@ namespace MacMBoxExport
         {
             try
             {
-                System.Diagnostics.Process.Start(Constants.SUPPORTURL);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Constants.SUPPORTURL) { UseShellExecute = true });
             }
             catch (Exception ex)
             {
