@@ -839,6 +839,10 @@ namespace MacMBoxExport
                                 iTotXMLFilesInOLM = 0;
                                 iTotFoldersCountInOLM = 0;
                                 string strDestDir = OlamFolderExtraction(file);
+                                if (strDestDir == "stop")
+                                {
+                                    return 3;
+                                }
                                 TotXMLFilesInOLMCountList.Add(iTotXMLFilesInOLM);
                                 TotFolderCountList.Add(iTotFoldersCountInOLM);
                                 Node tmp = new Node(file, file, Counter, Pid, 0, 0);
