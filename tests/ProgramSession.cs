@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -73,7 +74,8 @@ namespace MacMBoxExport.Tests
             return Write(command);
         }
 
-        // Reads the window until what the last command started prints the text, within the time limit.
+        // Reads the window until what the last command started prints the text, within the time limit;
+        // then the window as it is after that.
         public string WaitFor(string text)
         {
             var clock = Stopwatch.StartNew();
@@ -86,7 +88,37 @@ namespace MacMBoxExport.Tests
                 }
                 Write("show");
             }
-            return Window;
+            return Write("show");
+        }
+
+        public string File(string name) => Path.Combine(Home, name);
+
+        public string AddFiles(params string[] paths)
+        {
+            Send("answer " + string.Join("|", paths));
+            return Send("click Tab1AddFiles");
+        }
+
+        // Adds the files and scans them: the window of tab 2 once the scan is complete.
+        public string Scan(params string[] paths)
+        {
+            AddFiles(paths);
+            Send("click NextButton");
+            return WaitFor("Tab2WaitMessage2: \"OLM Files scanning is complete\"");
+        }
+
+        // From tab 2 with the folders ticked, exports and waits for the trial notice that ends it.
+        public string Export()
+        {
+            Send("click NextButton");
+            Send("click NextButton");
+            return WaitFor("alert Informational: \"Trial version\"");
+        }
+
+        // The exported files under the Desktop, the default destination, whose paths end so.
+        public string[] Exported(string ending)
+        {
+            return Directory.GetFiles(Desktop, "*.vcf", SearchOption.AllDirectories).Where(path => path.EndsWith(ending)).ToArray();
         }
 
         // Sends a command that should end the program, and says whether it ended.
