@@ -315,16 +315,13 @@ namespace AppKit
 
     public class NSStoryboardSegue : NSObject
     {
-        internal NSStoryboardSegue(string identifier, NSObject source, NSObject destination)
+        internal NSStoryboardSegue(string identifier, NSObject destination)
         {
             Identifier = identifier;
-            SourceController = source;
             DestinationController = destination;
         }
 
         public string Identifier { get; }
-
-        public NSObject SourceController { get; }
 
         public NSObject DestinationController { get; }
     }

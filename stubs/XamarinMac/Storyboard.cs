@@ -137,7 +137,7 @@ namespace AppKit
                 return false;
             }
             NSViewController destination = Make(elements[(string)segue.Segue.Attribute("destination")]);
-            segue.Source.PrepareForSegue(new NSStoryboardSegue((string)segue.Segue.Attribute("identifier"), segue.Source, destination), sender);
+            segue.Source.PrepareForSegue(new NSStoryboardSegue((string)segue.Segue.Attribute("identifier"), destination), sender);
             Print(destination, "dialog " + destination.GetType().Name, false);
             return true;
         }
