@@ -25,7 +25,7 @@ namespace AppKit
         {
             storyboard = new Storyboard(Path.Combine(AppContext.BaseDirectory, "Main.storyboard"));
             RunOnUi(() => window = storyboard.Start());
-            RunOnUi(() => storyboard.Print(window, "window \"" + window.View.Window.Title + "\"", true));
+            RunOnUi(PrintWindow);
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -117,6 +117,11 @@ namespace AppKit
                     Console.WriteLine("unknown command: " + command);
                     break;
             }
+            PrintWindow();
+        }
+
+        static void PrintWindow()
+        {
             storyboard.Print(window, "window \"" + window.View.Window.Title + "\"", true);
         }
 
