@@ -41,7 +41,7 @@ namespace MacMBoxExport.Tests
             string window = session.WaitFor("OLM Files scanning is complete");
 
             Assert.Contains("row 0: [x] \"" + folder + "\"", window);
-            Assert.Matches("row \\d+:   \\[x\\] \"top.olm\"\n.*row \\d+:     \\[x\\] \"Local\"", Regex.Replace(window, "\n( +row)", "\n$1"));
+            Assert.Matches("row \\d+:   \\[x\\] \"top.olm\"\n.*row \\d+:     \\[x\\] \"Local\"", window);
             Assert.Matches("row \\d+:   \\[x\\] \"sub\"\n +row \\d+:     \\[x\\] \"inner.olm\"", window);
             Assert.DoesNotContain("empty.olm", window);
         }
