@@ -3139,8 +3139,7 @@ namespace MacMBoxExport
                                                                                                 string a1 = c + "n";
                                                                                                 strNotes1 = strNotes1.Replace("\x0d\x0a", a1);
                                                                                                 strNotes1 = strNotes1.Replace("\x0a", a1);
-                                                                                                strVCard += "NOTE;CHARSET=WINDOWS-1252;ENCODING=QUOTED-PRINTABLE:";
-                                                                                                strVCard += "NOTE;ENCODING=QUOTED-PRINTABLE:";
+                                                                                                strVCard += "NOTE:";
                                                                                                 strVCard += strNotes1;
                                                                                                 strVCard += '\n';
                                                                                             }

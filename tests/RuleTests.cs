@@ -34,7 +34,7 @@ namespace MacMBoxExport.Tests
                 ("BusinessStreetAddress", "1 Main St"), ("BusinessCity", "Springfield"), ("BusinessState", "IL"), ("BusinessZip", "62701"), ("BusinessCountry", "USA"),
                 ("HomeStreetAddress", "2 Elm St"), ("HomeCity", "Shelbyville"), ("HomeState", "IL"), ("HomeZip", "62565"), ("HomeCountry", "USA"),
                 ("BusinessHomePage", "https://acme.example"), ("HomeWebPage", "https://ann.example"), ("NickName", "Annie"),
-                ("Anniversary", "2001-06-01"), ("Birthday", "1980-01-02"), ("DefaultEmailAddress", "ann@example.com"));
+                ("Anniversary", "2001-06-01"), ("Birthday", "1980-01-02"), ("NotesPlain", "Line one\nLine two"), ("DefaultEmailAddress", "ann@example.com"));
             session.Scan(Olm.Write(session.File("a.olm"), Olm.Folder("Local/Address Book", contact, Olm.Group("Team", 2))));
 
             session.Export();
@@ -42,7 +42,7 @@ namespace MacMBoxExport.Tests
             Assert.Equal("\nBEGIN:VCARD\nVERSION:3.0\nN:Lee;Ann;B;Dr.;Jr.\nFN:Dr. Ann B Lee Jr.\nORG:Acme;Sales\nTITLE:Manager\n"
                 + "TEL;WORK;VOICE:111\nTEL;WORK;FAX:222\nTEL;HOME;VOICE:333\nTEL;CELL;VOICE:444\nTEL;VOICE:555\nTEL;FAX:666\n"
                 + "ADR;WORK;PREF:;;1 Main St;Springfield;IL;62701;USA;\nADR;HOME:;;2 Elm St;Shelbyville;IL;62565;USA;\n"
-                + "URL;WORK:https://acme.example\nURL;HOME:https://ann.example\nNICKNAME:Annie\nEMAIL;TYPE=PREF,INTERNET:ann@example.com\n"
+                + "URL;WORK:https://acme.example\nURL;HOME:https://ann.example\nNICKNAME:Annie\nEMAIL;TYPE=PREF,INTERNET:ann@example.com\nNOTE:Line one\\nLine two\n"
                 + "X-ANNIVERSARY:2001-06-01\nBDAY:1980-01-02\nREV:\nEND:VCARD\n",
                 File.ReadAllText(session.Exported("/Address Book/AllContacts.vcf").Single()));
             Assert.Equal("BEGIN:VCARD\nVERSION:3.0\nN:Member 1\nFN:Member 1\nEMAIL;TYPE=PREF,INTERNET:member1@example.com\nEND:VCARD\n\n"
