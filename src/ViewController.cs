@@ -394,7 +394,7 @@ namespace MacMBoxExport
                     Flag = false;
                 }
 
-                if (inputList.Find(x => x.Contains(fileName)) == null)
+                if (inputList.Find(x => x == fileName) == null)
                 {
                     Flag = false;
                 }
