@@ -447,8 +447,8 @@ namespace MacMBoxExport
             try
             {
                 string strLocalFileName = Path.GetFileName(strFilePath);
-                var fs = File.OpenRead(strFilePath);
-                var zipInputStream = new ZipInputStream(fs);
+                using var fs = File.OpenRead(strFilePath);
+                using var zipInputStream = new ZipInputStream(fs);
                 ZipEntry entry = zipInputStream.GetNextEntry();
                 strTempPath = Path.GetTempPath();
                 if (strTempPath.Substring(strTempPath.Length - 1, 1) != "/")
