@@ -1980,7 +1980,7 @@ namespace MacMBoxExport
                     try
                     {
                         ZipInputStream MboxInputStream = new ZipInputStream(source);
-                        ZipFile MboxZipFileInfoObj = new ZipFile(strTreePath);
+                        using ZipFile MboxZipFileInfoObj = new ZipFile(strTreePath);
                         ZipEntry MboxZipEntryObj = MboxInputStream.GetNextEntry();
 
                         int iFolderSavingType = 0;
