@@ -4204,10 +4204,6 @@ namespace MacMBoxExport
                     HideXButton();
 
 
-                    BackgroundWorker bkgndWorker1 = new BackgroundWorker();
-                    bkgndWorker1.DoWork += bkThreadTab4Next_DoWork;
-                    bkgndWorker1.RunWorkerAsync();
-
                     if (Tab3SingleVCF.State == NSCellStateValue.On)
                     {
                         singleVCFFlag = true;
@@ -4216,6 +4212,10 @@ namespace MacMBoxExport
                     {
                         singleVCFFlag = false;
                     }
+
+                    BackgroundWorker bkgndWorker1 = new BackgroundWorker();
+                    bkgndWorker1.DoWork += bkThreadTab4Next_DoWork;
+                    bkgndWorker1.RunWorkerAsync();
                 } 
             }
             catch (Exception ex)
