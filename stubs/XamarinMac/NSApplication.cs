@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Foundation;
 
 namespace AppKit
@@ -14,6 +15,7 @@ namespace AppKit
     {
         static readonly object uiLock = new object();
         static readonly Queue<string> answers = new Queue<string>();
+        static volatile bool commandWaiting;
         static Storyboard storyboard;
         static NSViewController window;
 
@@ -30,13 +32,23 @@ namespace AppKit
             while ((line = Console.ReadLine()) != null)
             {
                 string command = line.Trim();
-                RunOnUi(() => Run(command));
+                commandWaiting = true;
+                lock (uiLock)
+                {
+                    commandWaiting = false;
+                    RunOnUi(() => Run(command));
+                }
             }
         }
 
-        // Every command and every update from a background worker runs under the one UI lock.
+        // Every command and every update from a background worker runs under the one UI lock;
+        // a worker's update lets a waiting command go first, as a Mac's main thread takes events between them.
         internal static void RunOnUi(Action action)
         {
+            while (commandWaiting)
+            {
+                Thread.Sleep(1);
+            }
             lock (uiLock)
             {
                 try
