@@ -440,7 +440,7 @@ namespace MacMBoxExport
             return fullCandidate.StartsWith(fullBase, StringComparison.Ordinal);
         }
 
-        public string OlamFolderExtraction(String strFilePath)
+        public string OlmFolderExtraction(String strFilePath)
         {
             string strTempPath = "";
 
@@ -475,7 +475,7 @@ namespace MacMBoxExport
                 catch (Exception ex)
                 {
                     string strErr = string.Format("{0} exception caught", ex);
-                    Log.WriteErrorLog(" " + strErr + " in VC.OlamFolderExtraction01");
+                    Log.WriteErrorLog(" " + strErr + " in VC.OlmFolderExtraction01");
                 }
 
                 string strPDestPath = strTempPath;
@@ -513,7 +513,7 @@ namespace MacMBoxExport
                             catch (Exception ex)
                             {
                                 string strErr = string.Format("{0} exception caught", ex);
-                                Log.WriteErrorLog(" " + strErr + " in VC.OlamFolderExtraction1");
+                                Log.WriteErrorLog(" " + strErr + " in VC.OlmFolderExtraction1");
                             }
                             iTotFoldersCountInOLM++;
                         }
@@ -535,7 +535,7 @@ namespace MacMBoxExport
             catch (Exception ex)
             {
                 string strErr = string.Format("{0} exception caught", ex);
-                Log.WriteErrorLog(" " + strErr + " in VC.OlamFolderExtraction2");
+                Log.WriteErrorLog(" " + strErr + " in VC.OlmFolderExtraction2");
 
                 return strTempPath;
             }
@@ -783,7 +783,7 @@ namespace MacMBoxExport
 
                                 iTotXMLFilesInOLM = 0;
                                 iTotFoldersCountInOLM = 0;
-                                string strDestDir = OlamFolderExtraction(file1);
+                                string strDestDir = OlmFolderExtraction(file1);
                                 if (strDestDir == "stop")
                                 {
                                     return 3;
@@ -838,7 +838,7 @@ namespace MacMBoxExport
 
                                 iTotXMLFilesInOLM = 0;
                                 iTotFoldersCountInOLM = 0;
-                                string strDestDir = OlamFolderExtraction(file);
+                                string strDestDir = OlmFolderExtraction(file);
                                 if (strDestDir == "stop")
                                 {
                                     return 3;
