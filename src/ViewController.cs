@@ -2462,14 +2462,14 @@ namespace MacMBoxExport
                                                                     string strBusinessWorkTel = string.Empty;
                                                                     string strBusinessFaxTel = string.Empty;
                                                                     string strHomeWorkTel = string.Empty;
-                                                                    string strHomeMobTel = string.Empty;
-                                                                    string strHomeMobTel1 = string.Empty;
-                                                                    string strHomeMT = string.Empty;
+                                                                    string strOtherTel = string.Empty;
+                                                                    string strOtherFaxTel = string.Empty;
+                                                                    string strEmail = string.Empty;
                                                                     string strGN = string.Empty;
                                                                     string strMidName = string.Empty;
                                                                     string strLastName = string.Empty;
-                                                                    string strPA = string.Empty;
-                                                                    string strNickname = string.Empty;
+                                                                    string strSuffix = string.Empty;
+                                                                    string strTitle = string.Empty;
                                                                     string strDepartment = string.Empty;
                                                                     string strHomeCountry = string.Empty;
                                                                     string strHomeCity = string.Empty;
@@ -2485,10 +2485,10 @@ namespace MacMBoxExport
                                                                     string strCompany = string.Empty;
                                                                     string strHomeWebPage = string.Empty;
                                                                     string strJT = string.Empty;
-                                                                    string strHomeTel = string.Empty;
+                                                                    string strCellTel = string.Empty;
                                                                     string strNotes1 = string.Empty;
                                                                     string strANN = string.Empty;
-                                                                    string strNts = string.Empty;
+                                                                    string strNickname = string.Empty;
                                                                     string strOffice = string.Empty;
                                                                     string strHomeFaxTel = string.Empty;
 
@@ -2548,12 +2548,12 @@ namespace MacMBoxExport
                                                                                         strBusinessWorkTel = string.Empty;
                                                                                         strBusinessFaxTel = string.Empty;
                                                                                         strHomeWorkTel = string.Empty;
-                                                                                        strHomeMT = string.Empty;
+                                                                                        strEmail = string.Empty;
                                                                                         strGN = string.Empty;
                                                                                         strMidName = string.Empty;
                                                                                         strLastName = string.Empty;
-                                                                                        strPA = string.Empty;
-                                                                                        strNickname = string.Empty;
+                                                                                        strSuffix = string.Empty;
+                                                                                        strTitle = string.Empty;
                                                                                         strDepartment = string.Empty;
                                                                                         strHomeCountry = string.Empty;
                                                                                         strHomeCity = string.Empty;
@@ -2567,14 +2567,14 @@ namespace MacMBoxExport
                                                                                         strBusinessAdd = string.Empty;
                                                                                         strBusinessWebPage = string.Empty;
                                                                                         strCompany = string.Empty;
-                                                                                        strHomeMobTel = string.Empty;
-                                                                                        strHomeMobTel1 = string.Empty;
+                                                                                        strOtherTel = string.Empty;
+                                                                                        strOtherFaxTel = string.Empty;
                                                                                         strHomeWebPage = string.Empty;
                                                                                         strJT = string.Empty;
-                                                                                        strHomeTel = string.Empty;
+                                                                                        strCellTel = string.Empty;
                                                                                         strNotes1 = string.Empty;
                                                                                         strANN = string.Empty;
-                                                                                        strNts = string.Empty;
+                                                                                        strNickname = string.Empty;
                                                                                     }
 
                                                                                     if (strLocationName == "<OPFGroupCopyMemberList>")
@@ -2730,7 +2730,7 @@ namespace MacMBoxExport
                                                                                                             {
                                                                                                                 strHA1 = strHA1 + txtTemp;
                                                                                                             }
-                                                                                                            strHomeMT = strHA1;
+                                                                                                            strEmail = strHA1;
                                                                                                             txtTemp1 = txtTemp1.Remove(0, (iLoc5 + 5));
                                                                                                         }
                                                                                                     }
@@ -2855,19 +2855,19 @@ namespace MacMBoxExport
                                                                                     }
                                                                                     else if (strLocationName == "<OPFContactCopyOtherPhone>")
                                                                                     {
-                                                                                        strHomeMobTel = xmlFTextReaderObj.Value;
+                                                                                        strOtherTel = xmlFTextReaderObj.Value;
                                                                                     }
                                                                                     else if (strLocationName == "<OPFContactCopyOtherFax>")
                                                                                     {
-                                                                                        strHomeMobTel1 = xmlFTextReaderObj.Value;
+                                                                                        strOtherFaxTel = xmlFTextReaderObj.Value;
                                                                                     }
                                                                                     else if (strLocationName == "<OPFContactCopyCellPhone>")
                                                                                     {
-                                                                                        strHomeTel = xmlFTextReaderObj.Value;
+                                                                                        strCellTel = xmlFTextReaderObj.Value;
                                                                                     }
                                                                                     else if (strLocationName == "<OPFContactCopyTitle>")
                                                                                     {
-                                                                                        strNickname = xmlFTextReaderObj.Value;
+                                                                                        strTitle = xmlFTextReaderObj.Value;
                                                                                     }
                                                                                     else if (strLocationName == "<OPFContactCopyAnniversary>")
                                                                                     {
@@ -2875,7 +2875,7 @@ namespace MacMBoxExport
                                                                                     }
                                                                                     else if (strLocationName == "<OPFContactCopySetNameSuffix>")
                                                                                     {
-                                                                                        strPA = xmlFTextReaderObj.Value;
+                                                                                        strSuffix = xmlFTextReaderObj.Value;
                                                                                     }
                                                                                     else if (strLocationName == "<OPFContactCopyBirthday>")
                                                                                     {
@@ -2883,7 +2883,7 @@ namespace MacMBoxExport
                                                                                     }
                                                                                     else if (strLocationName == "<OPFContactCopyNickName>")
                                                                                     {
-                                                                                        strNts = xmlFTextReaderObj.Value;
+                                                                                        strNickname = xmlFTextReaderObj.Value;
                                                                                     }
                                                                                     else if (strLocationName == "<OPFContactCopyBusinessTitle>")
                                                                                     {
@@ -2971,7 +2971,7 @@ namespace MacMBoxExport
                                                                                             strVCard += '\n';
                                                                                             strVCard += "VERSION:3.0";
                                                                                             strVCard += '\n';
-                                                                                            if (strLastName.Length > 0 || strGN.Length > 0 || strMidName.Length > 0 || strNickname.Length > 0 || strPA.Length > 0)
+                                                                                            if (strLastName.Length > 0 || strGN.Length > 0 || strMidName.Length > 0 || strTitle.Length > 0 || strSuffix.Length > 0)
                                                                                             {
                                                                                                 strVCard += "N:";
                                                                                                 strVCard += strLastName;
@@ -2980,13 +2980,13 @@ namespace MacMBoxExport
                                                                                                 strVCard += ";";
                                                                                                 strVCard += strMidName;
                                                                                                 strVCard += ";";
-                                                                                                strVCard += strNickname;
+                                                                                                strVCard += strTitle;
                                                                                                 strVCard += ";";
-                                                                                                strVCard += strPA;
+                                                                                                strVCard += strSuffix;
                                                                                                 strVCard += '\n';
                                                                                             }
                                                                                             strVCard += "FN:";
-                                                                                            strVCard += strNickname;
+                                                                                            strVCard += strTitle;
                                                                                             strVCard += " ";
                                                                                             strVCard += strGN;
                                                                                             strVCard += " ";
@@ -2994,7 +2994,7 @@ namespace MacMBoxExport
                                                                                             strVCard += " ";
                                                                                             strVCard += strLastName;
                                                                                             strVCard += " ";
-                                                                                            strVCard += strPA;
+                                                                                            strVCard += strSuffix;
                                                                                             strVCard += '\n';
                                                                                             if (strCompany.Length > 0)
                                                                                             {
@@ -3031,22 +3031,22 @@ namespace MacMBoxExport
                                                                                                 strVCard += strHomeWorkTel;
                                                                                                 strVCard += '\n';
                                                                                             }
-                                                                                            if (strHomeTel.Length > 0)
+                                                                                            if (strCellTel.Length > 0)
                                                                                             {
                                                                                                 strVCard += "TEL;CELL;VOICE:";
-                                                                                                strVCard += strHomeTel;
+                                                                                                strVCard += strCellTel;
                                                                                                 strVCard += '\n';
                                                                                             }
-                                                                                            if (strHomeMobTel.Length > 0)
+                                                                                            if (strOtherTel.Length > 0)
                                                                                             {
                                                                                                 strVCard += "TEL;VOICE:";
-                                                                                                strVCard += strHomeMobTel;
+                                                                                                strVCard += strOtherTel;
                                                                                                 strVCard += '\n';
                                                                                             }
-                                                                                            if (strHomeMobTel1.Length > 0)
+                                                                                            if (strOtherFaxTel.Length > 0)
                                                                                             {
                                                                                                 strVCard += "TEL;FAX:";
-                                                                                                strVCard += strHomeMobTel1;
+                                                                                                strVCard += strOtherFaxTel;
                                                                                                 strVCard += '\n';
                                                                                             }
                                                                                             if (strBusinessAdd.Length > 0 || strBusinessCity.Length > 0 || strBusinessState.Length > 0 || strBusinessZip.Length > 0 || strBusinessCountry.Length > 0)
@@ -3121,16 +3121,16 @@ namespace MacMBoxExport
                                                                                                 strVCard += strHomeWebPage;
                                                                                                 strVCard += '\n';
                                                                                             }
-                                                                                            if (strNts.Length > 0)
+                                                                                            if (strNickname.Length > 0)
                                                                                             {
                                                                                                 strVCard += "NICKNAME:";
-                                                                                                strVCard += strNts;
+                                                                                                strVCard += strNickname;
                                                                                                 strVCard += '\n';
                                                                                             }
-                                                                                            if (strHomeMT.Length > 0)
+                                                                                            if (strEmail.Length > 0)
                                                                                             {
                                                                                                 strVCard += "EMAIL;TYPE=PREF,INTERNET:";
-                                                                                                strVCard += strHomeMT;
+                                                                                                strVCard += strEmail;
                                                                                                 strVCard += '\n';
                                                                                             }
                                                                                             if (strNotes1.Length > 2)
@@ -3182,24 +3182,24 @@ namespace MacMBoxExport
                                                                                                             outputFileS.Write(strGN);
                                                                                                         }
                                                                                                     }
-                                                                                                    else if (strHomeMT.Length > 0)
+                                                                                                    else if (strEmail.Length > 0)
                                                                                                     {
-                                                                                                        int ik = strHomeMT.IndexOf('@', 0);
+                                                                                                        int ik = strEmail.IndexOf('@', 0);
                                                                                                         if (ik != -1)
                                                                                                         {
-                                                                                                            string str1 = strHomeMT.Substring(0, ik);
+                                                                                                            string str1 = strEmail.Substring(0, ik);
                                                                                                             outputFileS.Write(str1);
                                                                                                         }
                                                                                                         else
                                                                                                         {
-                                                                                                            outputFileS.Write(strHomeMT);
+                                                                                                            outputFileS.Write(strEmail);
                                                                                                         }
                                                                                                     }
                                                                                                     outputFileS.Write("\n");
-                                                                                                    if (strHomeMT.Length > 0)
+                                                                                                    if (strEmail.Length > 0)
                                                                                                     {
                                                                                                         outputFileS.Write("To: ");
-                                                                                                        outputFileS.Write(strHomeMT);
+                                                                                                        outputFileS.Write(strEmail);
                                                                                                         outputFileS.Write("\n");
                                                                                                     }
                                                                                                     string strval = "MIME-Version: 1.0";
