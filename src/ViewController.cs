@@ -2922,8 +2922,7 @@ namespace MacMBoxExport
                                                                                                     Log.WriteErrorLog(" " + strErr + " in VC.RFS034");
                                                                                                 }
 
-                                                                                                string tmpPath1 = string.Empty;
-                                                                                                tmpPath1 = folderPath + '/' + strDispName + ".vcf";
+                                                                                                string strGroupFilePath = folderPath + '/' + strDispName + ".vcf";
 
                                                                                                 for (int i = 0; i < ECList.Count; ++i)
                                                                                                 {
@@ -2934,27 +2933,27 @@ namespace MacMBoxExport
                                                                                                             break;
                                                                                                         }
 
-                                                                                                        string tempPath = "BEGIN:VCARD";
-                                                                                                        tempPath += '\n';
-                                                                                                        tempPath += "VERSION:3.0";
-                                                                                                        tempPath += '\n';
-                                                                                                        tempPath += "N:";
-                                                                                                        tempPath += FNList[i];
-                                                                                                        tempPath += '\n';
-                                                                                                        tempPath += "FN:";
-                                                                                                        tempPath += FNList[i];
-                                                                                                        tempPath += '\n';
+                                                                                                        string strGroupVCard = "BEGIN:VCARD";
+                                                                                                        strGroupVCard += '\n';
+                                                                                                        strGroupVCard += "VERSION:3.0";
+                                                                                                        strGroupVCard += '\n';
+                                                                                                        strGroupVCard += "N:";
+                                                                                                        strGroupVCard += FNList[i];
+                                                                                                        strGroupVCard += '\n';
+                                                                                                        strGroupVCard += "FN:";
+                                                                                                        strGroupVCard += FNList[i];
+                                                                                                        strGroupVCard += '\n';
                                                                                                         if (ECList[i].Length > 0)
                                                                                                         {
-                                                                                                            tempPath += "EMAIL;TYPE=PREF,INTERNET:";
-                                                                                                            tempPath += ECList[i];
-                                                                                                            tempPath += '\n';
+                                                                                                            strGroupVCard += "EMAIL;TYPE=PREF,INTERNET:";
+                                                                                                            strGroupVCard += ECList[i];
+                                                                                                            strGroupVCard += '\n';
                                                                                                         }
-                                                                                                        tempPath += "END:VCARD";
-                                                                                                        tempPath += '\n';
-                                                                                                        tempPath += '\n';
+                                                                                                        strGroupVCard += "END:VCARD";
+                                                                                                        strGroupVCard += '\n';
+                                                                                                        strGroupVCard += '\n';
 
-                                                                                                        File.AppendAllText(tmpPath1, tempPath);
+                                                                                                        File.AppendAllText(strGroupFilePath, strGroupVCard);
                                                                                                     }
                                                                                                     catch (Exception ex)
                                                                                                     {
@@ -3223,14 +3222,12 @@ namespace MacMBoxExport
                                                                                                 {
                                                                                                     if (!singleVCFFlag)
                                                                                                     {
-                                                                                                        string tttmpPath2 = folderPath;
-                                                                                                        tttmpPath2 = tttmpPath2 + @"/" + strGN.Replace('/', '_');
-                                                                                                        tttmpPath2 = tttmpPath2 + ".vcf";
-                                                                                                        if (File.Exists(tttmpPath2))
+                                                                                                        string strVCardFilePath = folderPath + @"/" + strGN.Replace('/', '_') + ".vcf";
+                                                                                                        if (File.Exists(strVCardFilePath))
                                                                                                         {
-                                                                                                            File.Delete(tttmpPath2);
+                                                                                                            File.Delete(strVCardFilePath);
                                                                                                         }
-                                                                                                        using (StreamWriter outputFile9 = new StreamWriter(tttmpPath2))
+                                                                                                        using (StreamWriter outputFile9 = new StreamWriter(strVCardFilePath))
                                                                                                         {
                                                                                                             outputFile9.Write(strVCard);
                                                                                                             outputFile9.Write("\n");
@@ -3239,10 +3236,9 @@ namespace MacMBoxExport
                                                                                                     }
                                                                                                     else
                                                                                                     {
-                                                                                                        string tttmpPath2 = folderPath;
-                                                                                                        tttmpPath2 = tttmpPath2 + @"/" + "AllContacts" + ".vcf";
-                                                                                                        File.AppendAllText(tttmpPath2, "\n");
-                                                                                                        File.AppendAllText(tttmpPath2, strVCard);
+                                                                                                        string strVCardFilePath = folderPath + @"/" + "AllContacts" + ".vcf";
+                                                                                                        File.AppendAllText(strVCardFilePath, "\n");
+                                                                                                        File.AppendAllText(strVCardFilePath, strVCard);
                                                                                                     }
                                                                                                     count5++;
 
@@ -3265,20 +3261,18 @@ namespace MacMBoxExport
                                                                                                 }
                                                                                                 else if (iSavingType == (int)SavingTypes.ICloud)
                                                                                                 {
-                                                                                                    string tttmpPath2 = folderPath;
-                                                                                                    tttmpPath2 = tttmpPath2 + @"/" + "AllContacts" + iFileCountICloud.ToString() + ".vcf";
-                                                                                                    if (File.Exists(tttmpPath2))
+                                                                                                    string strVCardFilePath = folderPath + @"/" + "AllContacts" + iFileCountICloud.ToString() + ".vcf";
+                                                                                                    if (File.Exists(strVCardFilePath))
                                                                                                     {
-                                                                                                        FileInfo fInfo1 = new FileInfo(tttmpPath2);
+                                                                                                        FileInfo fInfo1 = new FileInfo(strVCardFilePath);
                                                                                                         if (fInfo1.Length > 230400)
                                                                                                         {
                                                                                                             ++iFileCountICloud;
-                                                                                                            tttmpPath2 = folderPath;
-                                                                                                            tttmpPath2 = tttmpPath2 + @"/" + "AllContacts" + iFileCountICloud.ToString() + ".vcf";
+                                                                                                            strVCardFilePath = folderPath + @"/" + "AllContacts" + iFileCountICloud.ToString() + ".vcf";
                                                                                                         }
                                                                                                     }
-                                                                                                    File.AppendAllText(tttmpPath2, "\n");
-                                                                                                    File.AppendAllText(tttmpPath2, strVCard);
+                                                                                                    File.AppendAllText(strVCardFilePath, "\n");
+                                                                                                    File.AppendAllText(strVCardFilePath, strVCard);
                                                                                                     count5++;
 
                                                                                                     counterBG++;
