@@ -460,7 +460,6 @@ namespace MacMBoxExport
 
                 strTempFolderLen = strTempPath.Length;
 
-                string strPTempPath = strTempPath;
                 try
                 {
                     if (!Directory.Exists(strTempPath))
@@ -494,7 +493,6 @@ namespace MacMBoxExport
                     }
 
 
-                    strPTempPath = strTempPath;
                     strPDestPath = strTempPath;
 
                     string strEntry = entry.Name;
@@ -711,7 +709,6 @@ namespace MacMBoxExport
                                     return 1;
                                 }
 
-                                int len = subdirs.Length;
 
                                 if (returnVal == 1)
                                 {
@@ -1251,9 +1248,8 @@ namespace MacMBoxExport
         {
             string strOrigPath = new FileInfo(strPath).DirectoryName;
             string strDestDir = "";
-            while (1 != 0)
+            while (true)
             {
-                int lenTemp1 = strOrigPath.Length;
                 int lenTemp = strOrigPath.LastIndexOf('/');
                 string strFileName = strOrigPath.Substring(lenTemp + 1);
 
@@ -1505,8 +1501,7 @@ namespace MacMBoxExport
 
         public void GetSelectedExportType()
         {
-            string strSelectedFormat = "";
-            strSelectedFormat = PopupExportType.SelectedItem.Title;
+            string strSelectedFormat = PopupExportType.SelectedItem.Title;
             switch (strSelectedFormat)
             {
                 case "vCard Format":
@@ -1721,7 +1716,7 @@ namespace MacMBoxExport
                     int tIndex = 0;
                     List<String> selectedItems = new List<String>();
 
-                    ProgressValue = (int)(100 / inputOLMFilesList.Count);
+                    ProgressValue = 100 / inputOLMFilesList.Count;
                     int counter = inputOLMFilesList.Count;
                     DateTime dt1 = DateTime.Now;
                     String[] dt2 = dt1.GetDateTimeFormats();
@@ -1758,7 +1753,7 @@ namespace MacMBoxExport
 
                         iTotalMailCount = TotXMLFilesInOLMCountList[iFileCount];
 
-                        IntermediateProgressValue = (double)ProgressValue / (double)iTotalMailCount;
+                        IntermediateProgressValue = ProgressValue / iTotalMailCount;
 
                         FileInfo pstFile = new FileInfo(s);
                         string strDestFileName = pstFile.Name;
@@ -1776,8 +1771,7 @@ namespace MacMBoxExport
 
                         try
                         {
-                            string strTempDirPath = "";
-                            strTempDirPath = strDestFilePath + "/" + strDestFileName;
+                            string strTempDirPath = strDestFilePath + "/" + strDestFileName;
                             fileNo = 1;
                             string strOrigDirPath = strTempDirPath;
                             while (Directory.Exists(strTempDirPath))
@@ -2323,8 +2317,7 @@ namespace MacMBoxExport
                                                             strFileName = strFileName.Replace('<', '_');
                                                             strFileName = strFileName.Replace('>', '_');
 
-                                                            string tmpPath = strTempPath;
-                                                            tmpPath = tmpPath + '/' + strFileName;
+                                                            string tmpPath = strTempPath + '/' + strFileName;
 
 
                                                             if (File.Exists(tmpPath))
@@ -2504,7 +2497,7 @@ namespace MacMBoxExport
                                                                         {
                                                                             icountContacts = Int32.Parse(xmlFTextReaderObj.GetAttribute("elementCount"));
                                                                             iTotContactsInOLM += icountContacts;
-                                                                            IntermediateProgressValue2 = (double)IntermediateProgressValue / (double)icountContacts;
+                                                                            IntermediateProgressValue2 = IntermediateProgressValue / icountContacts;
                                                                         }
 
                                                                         if (breakFlag == true)
@@ -2640,8 +2633,7 @@ namespace MacMBoxExport
                                                                                                                 txtTemp = txtTemp.Remove(txtTemp.Length - 1, 1);
                                                                                                             }
 
-                                                                                                            string strE1 = txtTemp;
-                                                                                                            ECList.Add(strE1);
+                                                                                                            ECList.Add(txtTemp);
                                                                                                             txtTemp1 = txtTemp1.Remove(0, (iLoc5 + 5));
                                                                                                         }
                                                                                                     }
@@ -3134,10 +3126,8 @@ namespace MacMBoxExport
                                                                                             }
                                                                                             if (strNotes1.Length > 2)
                                                                                             {
-                                                                                                char c = '\\';
-                                                                                                string a1 = c + "n";
-                                                                                                strNotes1 = strNotes1.Replace("\x0d\x0a", a1);
-                                                                                                strNotes1 = strNotes1.Replace("\x0a", a1);
+                                                                                                strNotes1 = strNotes1.Replace("\x0d\x0a", "\\n");
+                                                                                                strNotes1 = strNotes1.Replace("\x0a", "\\n");
                                                                                                 strVCard += "NOTE:";
                                                                                                 strVCard += strNotes1;
                                                                                                 strVCard += '\n';
@@ -3186,8 +3176,7 @@ namespace MacMBoxExport
                                                                                                         int ik = strEmail.IndexOf('@', 0);
                                                                                                         if (ik != -1)
                                                                                                         {
-                                                                                                            string str1 = strEmail.Substring(0, ik);
-                                                                                                            outputFileS.Write(str1);
+                                                                                                            outputFileS.Write(strEmail.Substring(0, ik));
                                                                                                         }
                                                                                                         else
                                                                                                         {
@@ -3201,15 +3190,10 @@ namespace MacMBoxExport
                                                                                                         outputFileS.Write(strEmail);
                                                                                                         outputFileS.Write("\n");
                                                                                                     }
-                                                                                                    string strval = "MIME-Version: 1.0";
-                                                                                                    outputFileS.Write(strval);
+                                                                                                    outputFileS.Write("MIME-Version: 1.0");
                                                                                                     outputFileS.Write("\n");
-                                                                                                    strval = "Content-Type: text/x-vcard; charset=";
-                                                                                                    outputFileS.Write(strval);
-                                                                                                    char ch = '"';
-                                                                                                    outputFileS.Write(ch.ToString());
-                                                                                                    outputFileS.Write("utf-8");
-                                                                                                    outputFileS.Write(ch.ToString());
+                                                                                                    outputFileS.Write("Content-Type: text/x-vcard; charset=");
+                                                                                                    outputFileS.Write("\"utf-8\"");
                                                                                                     outputFileS.Write("\n");
                                                                                                     outputFileS.Write("\n");
                                                                                                 }
@@ -3311,11 +3295,9 @@ namespace MacMBoxExport
                                                                                             if (bTempSW)
                                                                                             {
                                                                                                 intTempVar = intTempVar + 1;
-                                                                                                byte[] tmparr = File.ReadAllBytes(tempFile);
-                                                                                                string strFileContent = Encoding.UTF8.GetString(tmparr);
+                                                                                                string strFileContent = Encoding.UTF8.GetString(File.ReadAllBytes(tempFile));
 
-                                                                                                bool quitFlag = true;
-                                                                                                while (quitFlag)
+                                                                                                while (true)
                                                                                                 {
                                                                                                     int iIndex = strFileContent.IndexOf("BEGIN:VCARD", 0, StringComparison.CurrentCulture);
                                                                                                     if (iIndex == -1)
