@@ -648,7 +648,7 @@ namespace MacMBoxExport
             try
             {
                 nodeTree.NodeList.Clear();
-                nodeTree.State = 2;//Unchecked by default
+                nodeTree.State = 2;//Checked by default
 
                 inputOLMFilesList.Clear();
                 inputOLMFilesRootList.Clear();
@@ -942,7 +942,7 @@ namespace MacMBoxExport
                         return;
                     }
 
-                    tmp.State = 2; //Set to unchecked by default
+                    tmp.State = 2; //Set to checked by default
                     tmp.Parent = nn;
                     getDir1(name, ref Pid, tmp);
                     nn.leaf.Add(tmp);
