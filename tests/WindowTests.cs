@@ -4,8 +4,8 @@ using Xunit;
 
 namespace MacMBoxExport.Tests
 {
-    // One test a job of the window, from the start command's program and its typed commands.
-    public class JobTests
+    // What each control of the window does, through the start command's program and its typed commands.
+    public class WindowTests
     {
         static string SmallOlm(ProgramSession session, string name)
         {
