@@ -2200,7 +2200,7 @@ namespace MacMBoxExport
                                 {
                                     if (MboxZipEntryObj.IsFile == true)
                                     {
-                                        string strContainingFolder = string.Empty;
+                                        string strEntryFilePath = string.Empty;
                                         string strtmpDId = strOrigNameOfFile;
                                         if (strtmpDId.Length == 0)
                                         {
@@ -2390,12 +2390,12 @@ namespace MacMBoxExport
                                                     Log.WriteErrorLog(" " + strErr + " in VC.RFS019");
                                                 }
 
-                                                strContainingFolder = strTempPath + "/MsgEtd" + intTempVar.ToString() + ".eml";
+                                                strEntryFilePath = strTempPath + "/MsgEtd" + intTempVar.ToString() + ".eml";
                                                 try
                                                 {
-                                                    if (File.Exists(strContainingFolder))
+                                                    if (File.Exists(strEntryFilePath))
                                                     {
-                                                        File.Delete(strContainingFolder);
+                                                        File.Delete(strEntryFilePath);
                                                     }
                                                 }
                                                 catch (Exception ex)
@@ -2415,7 +2415,7 @@ namespace MacMBoxExport
                                                     }
                                                     else
                                                     {
-                                                        strContainingFolder = XMLTempPath;
+                                                        strEntryFilePath = XMLTempPath;
                                                     }
                                                 }
                                                 catch (Exception ex)
@@ -2425,7 +2425,7 @@ namespace MacMBoxExport
                                                 }
 
 
-                                                if (File.Exists(strContainingFolder) | contactsFlag | pstSettFlag)
+                                                if (File.Exists(strEntryFilePath) | contactsFlag | pstSettFlag)
                                                 {
                                                     if (contactsFlag)
                                                     {
@@ -2441,7 +2441,7 @@ namespace MacMBoxExport
                                                             File.Delete(tempFile);
                                                         }
 
-                                                        if (File.Exists(strContainingFolder))
+                                                        if (File.Exists(strEntryFilePath))
                                                         {
                                                             try
                                                             {
@@ -2485,7 +2485,7 @@ namespace MacMBoxExport
                                                                     string strOffice = string.Empty;
                                                                     string strHomeFaxTel = string.Empty;
 
-                                                                    XmlTextReader xmlFTextReaderObj = new XmlTextReader(strContainingFolder);
+                                                                    XmlTextReader xmlFTextReaderObj = new XmlTextReader(strEntryFilePath);
                                                                     string strLocationName = string.Empty;
                                                                     string strValue = string.Empty;
                                                                     bool breakFlag = false;
@@ -3385,9 +3385,9 @@ namespace MacMBoxExport
                                             Log.WriteErrorLog(" " + strErr + " in VC.RFS160");
                                         }
 
-                                        if (File.Exists(strContainingFolder))
+                                        if (File.Exists(strEntryFilePath))
                                         {
-                                            File.Delete(strContainingFolder);
+                                            File.Delete(strEntryFilePath);
                                         }
                                     }
                                 }
